@@ -1,0 +1,30 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace AlteNex.View.Converters
+{
+	[ValueConversion(typeof(DateTime), typeof(string))]
+	public class DateTimeToStringConverter : IValueConverter
+	{
+		private const string _dateFormat = "D";
+		private const string _timeFormat = "t";
+
+		public object Convert (object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			DateTime dt = (DateTime)value;
+
+			return dt.ToString(_dateFormat, CultureInfo.CurrentCulture) + " " + dt.ToString(_timeFormat, CultureInfo.CurrentCulture);
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			return DateTime.Parse((string)value, CultureInfo.InvariantCulture);
+		}
+
+		public string Convert(DateTime value)
+		{
+			return this.Convert(value, typeof(DateTime), null, System.Globalization.CultureInfo.InvariantCulture).ToString();
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace AlteNex.ViewModel.Delegates
+{
+    public delegate void VoidVoid();
+}
