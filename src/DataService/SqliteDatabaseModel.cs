@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Globalization;
+using AlteNex.Data;
 using AlteNex.Model;
 
 namespace AlteNex.DataService
@@ -1028,7 +1029,7 @@ namespace AlteNex.DataService
 
             using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(@"SELECT Id FROM Reading WHERE Value_mgdl = @ReadingValue AND Time = strftime('%s', @ReadingTime)"))
             {
-                comm.Parameters.AddWithValue("@ReadingValue", value_mgdl.ToString(CultureInfo.InvariantCulture));
+                comm.Parameters.AddWithValue("@ReadingValue", value_mgdl);
                 comm.Parameters.AddWithValue("@ReadingTime", DateToString(timestamp));
                 object readObj = comm.ExecuteScalar();
 

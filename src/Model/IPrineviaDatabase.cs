@@ -6,7 +6,7 @@ namespace AlteNex.Model
     {
         #region Public Methods and Operators
 
-        DatabaseEntryCollection ReadDatabaseEntries(DateTime? firstEntryTime, int? entryCount);
+        DatabaseEntryCollection ReadDatabaseEntries(DateTime? firstEntryTime = null, int? entryCount = null);
 
         DatabaseEntryCollection ReadDatabaseEntries(DateTime minimumTime, DateTime maximumTime);
 

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using AlteNex.DataService;
+using AlteNex.Model;
+using AlteNex.PrineviaGlobal;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Prinevia.Tests
+{
+    /// <summary>
+    /// Points the program's folder at a new temporary one, so that each test starts from a fresh copy of the template database
+    /// and an empty per-user config file.
+    /// </summary>
+    public abstract class TestDatabase : IDisposable
+    {
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "prinevia-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected TestDatabase()
+        {
+            PrineviaSQLiteConnectionManager.ReleaseConnection();
+            Directories.ExpectedUserPath = Folder;
+            Directories.ExpectedDatabaseFileName = Path.Combine(Folder, "Prinevia.db");
+            Directories.ExpectedConfigFileName = Path.Combine(Folder, "Prinevia.exe.config");
+            Directories.TemplateDatabaseName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "prinevia.db");
+        }
+
+        public void Dispose()
+        {
+            PrineviaSQLiteConnectionManager.ReleaseConnection();
+            Directory.Delete(Folder, true);
+        }
+
+        protected static DatabaseEntryCollection AllReadings()
+        {
+            using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
+            {
+                return database.ReadDatabaseEntries();
+            }
+        }
+
+        protected static void Add(DateTime time, double value, string units = "mg/dL", string monitor = null, bool statistics = false)
+        {
+            using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
+            {
+                Assert.True(database.CreateDatabaseEntry(time, value, units, monitor, statistics ? 30 : (int?)null));
+            }
+        }
+    }
+}
