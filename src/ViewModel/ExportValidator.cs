@@ -129,7 +129,8 @@ namespace AlteNex.ViewModel
 
 			using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 			{
-				allEntries = database.ReadDatabaseEntries(StartDate, EndDate);
+				// the end date's readings are included, up to its last second
+				allEntries = database.ReadDatabaseEntries(StartDate, EndDate.Date.AddDays(1).AddSeconds(-1));
 			}
 
 			// write the data into a string

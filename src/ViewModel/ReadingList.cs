@@ -83,8 +83,18 @@ namespace AlteNex.ViewModel
 
 		public void SaveGraphToImage(GraphDataType graphType, ImageOutputType outputType, FrameworkElement element)
 		{
-			var bitmap = new RenderTargetBitmap((int)element.ActualWidth, (int)element.ActualHeight, 96, 96, PixelFormats.Pbgra32);
-			bitmap.Render(element);
+			// drawn on white through a brush, so that the element's place in the window does not shift the picture
+			// and formats without transparency get a plain background
+			var size = new Size(element.ActualWidth, element.ActualHeight);
+			var visual = new DrawingVisual();
+			using (DrawingContext context = visual.RenderOpen())
+			{
+				context.DrawRectangle(Brushes.White, null, new Rect(size));
+				context.DrawRectangle(new VisualBrush(element), null, new Rect(size));
+			}
+
+			var bitmap = new RenderTargetBitmap((int)size.Width, (int)size.Height, 96, 96, PixelFormats.Pbgra32);
+			bitmap.Render(visual);
 
 			BitmapEncoder encoder;
 			switch (outputType)

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using AlteNex.DataService;
 using AlteNex.Model;
 using AlteNex.PrineviaGlobal;
+using AlteNex.ViewModel;
+using AlteNex.ViewModel.EventArgs;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +23,7 @@ namespace Prinevia.Tests
         protected TestDatabase()
         {
             PrineviaSQLiteConnectionManager.ReleaseConnection();
+            Directory.CreateDirectory(Folder);
             Directories.ExpectedUserPath = Folder;
             Directories.ExpectedDatabaseFileName = Path.Combine(Folder, "Prinevia.db");
             Directories.ExpectedConfigFileName = Path.Combine(Folder, "Prinevia.exe.config");
@@ -34,15 +38,30 @@ namespace Prinevia.Tests
 
         protected static DatabaseEntryCollection AllReadings()
         {
-            using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
+            using (IPrineviaDatabase database = Database())
             {
                 return database.ReadDatabaseEntries();
             }
         }
 
+        protected static IPrineviaDatabase Database()
+        {
+            return PrineviaDatabaseFactory.CreateDatabaseModel();
+        }
+
+        /// <summary>
+        /// Every message the view model raises from now on
+        /// </summary>
+        protected static List<MessageEventArgs> Messages(ViewModelBase viewModel)
+        {
+            var messages = new List<MessageEventArgs>();
+            viewModel.VMMessage += (sender, e) => messages.Add(e);
+            return messages;
+        }
+
         protected static void Add(DateTime time, double value, string units = "mg/dL", string monitor = null, bool statistics = false)
         {
-            using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
+            using (IPrineviaDatabase database = Database())
             {
                 Assert.True(database.CreateDatabaseEntry(time, value, units, monitor, statistics ? 30 : (int?)null));
             }
