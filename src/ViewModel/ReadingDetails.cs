@@ -294,7 +294,7 @@ namespace AlteNex.ViewModel
                         List<String> tempList = new List<String>();
                         foreach (String monitor in reading_details.CurrentMonitors) { tempList.Add(monitor); }
                         PossibleMonitors = new ReadOnlyCollection<String>(tempList);
-                        if ((1 < PossibleMonitors.Count) && (1 > tempRecordid)) // if we have more than one monitor, but aren't currently editing a reading, provide a default of the default monitor. this will be subject to later change
+                        if ((1 < PossibleMonitors.Count) && (null == _readingId)) // if we have more than one monitor, but aren't currently editing a reading, provide a default of the default monitor. this will be subject to later change
                         {
                             SelectedMonitor = PrineviaGlobal.UserPreferences.DefaultMonitor;
                         }
@@ -305,7 +305,7 @@ namespace AlteNex.ViewModel
                         List<String> tempList = new List<String>();
                         foreach (String item in reading_details.CurrentUnits) { tempList.Add(item); }
                         PossibleUnits = new ReadOnlyCollection<string>(tempList);
-                        if (tempRecordid < 1 && PossibleUnits.Count > 1)                        {
+                        if (null == _readingId && PossibleUnits.Count > 1)                        {
 
                             SelectedUnits = PrineviaGlobal.UserPreferences.DefaultUnits;
                             if (string.IsNullOrEmpty(SelectedUnits))

@@ -68,6 +68,29 @@ namespace Prinevia.Tests
         }
 
         [Fact]
+        public void ReloadingTheListsAfterAddingAMonitorKeepsTheEditedReading()
+        {
+            using (IPrineviaDatabase database = Database())
+            {
+                database.CreateMonitor("Desk");
+            }
+            Add(Day, 5.3, "mmol/L", "Contour");
+            var details = new ReadingDetails();
+            details.Initialize(AllReadings()[0].ReadingId);
+            using (IPrineviaDatabase database = Database())
+            {
+                database.CreateMonitor("Pocket");
+            }
+
+            details.UpdateLists();
+
+            Assert.Equal("mmol/L", details.SelectedUnits);
+            Assert.Equal("Contour", details.SelectedMonitor);
+            Assert.Equal("5.3", details.ReadingValue);
+            Assert.Contains("Pocket", details.PossibleMonitors);
+        }
+
+        [Fact]
         public void DeleteRemovesAnExistingReadingAndDoesNothingOnANewOne()
         {
             var newReading = new ReadingDetails();
