@@ -34,6 +34,7 @@ namespace AlteNex.ViewModel
 		private int _unitColumnInt;
 		private string _monitorColumnString;
 		private int _monitorColumnInt;
+		private string _customDelimiter;
 
 		#endregion
 
@@ -54,7 +55,18 @@ namespace AlteNex.ViewModel
 
 		public bool CalculateStatistics { get; set; }
 
-		public string CustomDelimiter { get; set; }
+		public string CustomDelimiter
+		{
+			set
+			{
+				_customDelimiter = value;
+				OnPropertyChanged(nameof(FieldsAreValid));
+			}
+			get
+			{
+				return _customDelimiter;
+			}
+		}
 
 		#endregion
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -123,12 +124,9 @@ namespace Prinevia.Tests
 
             settings.SelectedDelimeter = settings.PossibleDelimiters[1];
             Assert.Equal("\t", settings.ImportSettings.Separator);
+
             settings.SelectedDelimeter = settings.PossibleDelimiters[2];
             Assert.False(settings.FieldsAreValid);
-            settings.CustomDelimiter = ";";
-            Assert.True(settings.FieldsAreValid);
-            Assert.Equal(";", settings.ImportSettings.Separator);
-
             Assert.False(Settings(Path.Combine(Folder, "missing.csv")).FieldsAreValid);
             foreach (Action<ImportValidator> change in new Action<ImportValidator>[]
             {
@@ -142,6 +140,21 @@ namespace Prinevia.Tests
                 change(invalid);
                 Assert.False(invalid.FieldsAreValid);
             }
+        }
+
+        [Fact]
+        public void TypingTheCustomDelimiterEnablesImport()
+        {
+            ImportValidator settings = Settings(WriteFile("2026-01-01 08:00;90"));
+            settings.SelectedDelimeter = settings.PossibleDelimiters[2];
+            var changed = new List<string>();
+            settings.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            settings.CustomDelimiter = ";";
+
+            Assert.Contains(nameof(ImportValidator.FieldsAreValid), changed);
+            Assert.True(settings.FieldsAreValid);
+            Assert.Equal(";", settings.ImportSettings.Separator);
         }
     }
 }
