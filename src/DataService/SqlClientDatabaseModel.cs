@@ -368,7 +368,7 @@ namespace AlteNex.DataService
             {
                 var max = new ObjectParameter("MaxLength", typeof(int));
                 context.ReadMaxMonitorLength(max);
-                if (max.ParameterType == typeof(int))
+                if (max.Value is int)
                 {
                     return (int)max.Value;
                 }
@@ -383,10 +383,10 @@ namespace AlteNex.DataService
         {
             using (var context = new PrineviaEntities())
             {
-                ObjectResult<ReadMonitors_Result> getter = context.ReadMonitors(name);
-                if (getter.Count() > 0)
+                ReadMonitors_Result getter = context.ReadMonitors(name).FirstOrDefault();
+                if (getter != null)
                 {
-                    int i = getter.First().Id;
+                    int i = getter.Id;
                     return i.ToString(CultureInfo.InvariantCulture);
                 }
                 else

@@ -19,13 +19,14 @@ namespace AlteNex.DataService
     {
         #region Private Methods used for Database Interaction
         /// <summary>
-        /// Converts DateTime into DateTime string for storage in DataBase, using the configured SQLite date format
+        /// Converts a local DateTime into the UTC DateTime string that strftime('%s', ...) reads, using the configured SQLite date format;
+        /// the times read back with 'localtime' are local again
         /// </summary>
         /// <param name="dt">DateTime to store</param>
         /// <returns>string for DataBase</returns>
         private static string DateToString(DateTime dt)
         {
-            return dt.ToString(AlteNex.Properties.Settings.Default.SQLiteDateFormat, System.Globalization.CultureInfo.InvariantCulture);
+            return dt.ToUniversalTime().ToString(AlteNex.Properties.Settings.Default.SQLiteDateFormat, System.Globalization.CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Converts Database String Dates of format 'yyyy-MM-dd HH:mm:ss' to DateTime Objects.
@@ -104,7 +105,14 @@ namespace AlteNex.DataService
             // attempt to create the monitor for the user - the only check at this point is for an empty name
             if (!monitorId.HasValue && !string.IsNullOrEmpty(monitor))
             {
-                CreateMonitor(monitor);
+                try
+                {
+                    CreateMonitor(monitor);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    returnValue = false;
+                }
                 monitorId = ValidateProposeValue(ReadMonitorId(monitor));
             }
 
@@ -128,14 +136,13 @@ namespace AlteNex.DataService
                         if (daysToUseForStatsCalculation.HasValue)
                         {
                             //read reading Id
-                            int readingId = ReadReadingId(value * conversionFactor.Value, timestamp);
+                            int readingId = (int)comm.Connection.LastInsertRowId;
 
                             //calculate statistics
                             CalculateStatistics(readingId.ToString(CultureInfo.InvariantCulture), daysToUseForStatsCalculation.Value, out int noEntries, out double? averageValue, out double? standardDeviation);
 
                             //store statistical calculation
-                            CreateStatistics(readingId.ToString(CultureInfo.InvariantCulture), noEntries, averageValue, standardDeviation);
-                            returnValue = true;
+                            returnValue = CreateStatistics(readingId.ToString(CultureInfo.InvariantCulture), noEntries, averageValue, standardDeviation);
                         }
                     }
 
@@ -335,7 +342,7 @@ namespace AlteNex.DataService
             using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(entriesQuery))
             {
                 comm.Parameters.AddWithValue("@FirstEntryTime", DateToString(firstEntryTime.Value));
-                SQLiteDataReader readResults = comm.ExecuteReader();
+                using SQLiteDataReader readResults = comm.ExecuteReader();
 
                 if (readResults != null)
                 {
@@ -453,7 +460,7 @@ namespace AlteNex.DataService
             {
                 comm.Parameters.AddWithValue("@MinimumTime", DateToString(minimumTime));
                 comm.Parameters.AddWithValue("@MaximumTime", DateToString(maximumTime));
-                SQLiteDataReader readResults = comm.ExecuteReader();
+                using SQLiteDataReader readResults = comm.ExecuteReader();
 
                 if (readResults != null)
                 {
@@ -610,7 +617,7 @@ namespace AlteNex.DataService
                 using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(logSelectString))
                 {
                     comm.Parameters.AddWithValue("@ReadingId", readingId.Value);
-                    SQLiteDataReader readResults = comm.ExecuteReader();
+                    using SQLiteDataReader readResults = comm.ExecuteReader();
 
                     if (readResults != null && readResults.Read())
                     {
@@ -697,7 +704,7 @@ namespace AlteNex.DataService
                 using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(databaseConnect))
                 {
 
-                    SQLiteDataReader readResults = comm.ExecuteReader();
+                    using SQLiteDataReader readResults = comm.ExecuteReader();
 
                     if (readResults != null)
                     {
@@ -780,7 +787,7 @@ namespace AlteNex.DataService
             using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand("Select Id, ConversionFactor FROM Unit WHERE Name = @UnitName"))
             {
                 comm.Parameters.AddWithValue("@UnitName", name);
-                SQLiteDataReader readResults = comm.ExecuteReader();
+                using SQLiteDataReader readResults = comm.ExecuteReader();
 
                 if (readResults != null && readResults.Read())
                 {
@@ -888,7 +895,7 @@ namespace AlteNex.DataService
                     CalculateStatistics(readingId.Value.ToString(), daysToUseForStatsCalculation.Value, out int noEntries, out double? averageValue, out double? standardDeviation);
 
                     //store statistical calculation
-                    CreateStatistics(readingId.Value.ToString(), noEntries, averageValue, standardDeviation);
+                    return CreateStatistics(readingId.Value.ToString(), noEntries, averageValue, standardDeviation);
 
                 }
 
@@ -928,7 +935,7 @@ namespace AlteNex.DataService
             {
                 comm.Parameters.AddWithValue("@ReadingStartDate", DateToString(startDate));
                 comm.Parameters.AddWithValue("@ReadingEndDate", DateToString(readingCreationTime));
-                SQLiteDataReader readResults = comm.ExecuteReader();
+                using SQLiteDataReader readResults = comm.ExecuteReader();
                 SqliteStatisticsList readingsList = new SqliteStatisticsList();
 
                 if (readResults != null)
@@ -991,7 +998,7 @@ namespace AlteNex.DataService
 
                 try
                 {
-                    SQLiteDataReader readResults = comm.ExecuteReader();
+                    using SQLiteDataReader readResults = comm.ExecuteReader();
                     if (readResults != null)
                     {
                         readResults.Read();
@@ -1020,32 +1027,6 @@ namespace AlteNex.DataService
 
 
         /// <summary>
-        /// Read the Primary Key Id Associated with a Reading
-        /// </summary>
-        /// <returns>the reading Id</returns>
-        private static int ReadReadingId(double value_mgdl, DateTime timestamp)
-        {
-            int readResult = -1;
-
-            using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(@"SELECT Id FROM Reading WHERE Value_mgdl = @ReadingValue AND Time = strftime('%s', @ReadingTime)"))
-            {
-                comm.Parameters.AddWithValue("@ReadingValue", value_mgdl);
-                comm.Parameters.AddWithValue("@ReadingTime", DateToString(timestamp));
-                object readObj = comm.ExecuteScalar();
-
-                if (readObj != null)
-                {
-                    if (!int.TryParse(readObj.ToString(), out readResult))
-                    {
-                        throw new System.InvalidOperationException("Could not calculate statistics, because the Id of the reading just inserted could not be parsed");
-                    }
-                }
-            }
-
-            return readResult;
-        }
-
-        /// <summary>
         /// Read all the Monitors from the Monitor Table
         /// </summary>
         private static List<string> ReadAllMonitors()
@@ -1055,7 +1036,7 @@ namespace AlteNex.DataService
             {
                 try
                 {
-                    SQLiteDataReader readResults = comm.ExecuteReader();
+                    using SQLiteDataReader readResults = comm.ExecuteReader();
 
                     if (readResults != null)
                     {
@@ -1085,7 +1066,7 @@ namespace AlteNex.DataService
             using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand("Select Name FROM Unit ORDER BY Name"))
             {
 
-                SQLiteDataReader readResults = comm.ExecuteReader();
+                using SQLiteDataReader readResults = comm.ExecuteReader();
 
                 if (readResults != null)
                 {

@@ -79,11 +79,39 @@ namespace Prinevia.Tests
         }
 
         [Fact]
-        public void UnknownUnitsAreRefused()
+        public void TimesAndTheStatisticsWindowStayLocalOutsideUtc()
+        {
+            using (new LocalTimeZone("Asia/Kolkata"))
+            {
+                Add(Day.AddDays(-1), 100);
+                Add(Day, 200, statistics: true);
+
+                DatabaseEntry reading = AllReadings()[0];
+                Assert.Equal(Day, reading.Timestamp);
+                Assert.Equal(2, reading.NoReadingsForAverage);
+            }
+        }
+
+        [Fact]
+        public void StatisticsGoToTheNewReadingWhenAnotherHasTheSameValueAndTime()
+        {
+            Add(Day, 100);
+            string first = AllReadings()[0].ReadingId;
+            Add(Day, 100, statistics: true);
+
+            using (IPrineviaDatabase database = Database())
+            {
+                Assert.Equal(first, Assert.Single(database.ReadReadingsMissingStatistics()).ReadingId);
+            }
+        }
+
+        [Fact]
+        public void UnknownUnitsAndAMonitorNameWithAnApostropheAreRefused()
         {
             using (IPrineviaDatabase database = Database())
             {
                 Assert.False(database.CreateDatabaseEntry(Day, 42, "mmol/mol", null, null));
+                Assert.False(database.CreateDatabaseEntry(Day, 42, "mg/dL", "Joe's", null));
             }
 
             Assert.Empty(AllReadings());

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using AlteNex.DataService;
 using AlteNex.Model;
 using AlteNex.PrineviaGlobal;
@@ -57,6 +58,34 @@ namespace Prinevia.Tests
             var messages = new List<MessageEventArgs>();
             viewModel.VMMessage += (sender, e) => messages.Add(e);
             return messages;
+        }
+
+        /// <summary>
+        /// Sets the local time zone of .NET and of SQLite's 'localtime' until disposed
+        /// </summary>
+        protected sealed class LocalTimeZone : IDisposable
+        {
+            private readonly string previous = Environment.GetEnvironmentVariable("TZ");
+
+            public LocalTimeZone(string zone)
+            {
+                Set(zone);
+            }
+
+            public void Dispose()
+            {
+                Set(previous);
+            }
+
+            [DllImport("libc")]
+            private static extern void tzset();
+
+            private static void Set(string zone)
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+                tzset();
+            }
         }
 
         protected static void Add(DateTime time, double value, string units = "mg/dL", string monitor = null, bool statistics = false)
