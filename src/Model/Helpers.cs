@@ -1,6 +1,7 @@
 namespace AlteNex.Model
 {
     using System;
+    using System.Globalization;
 
     using RoyT.TimePicker;
 
@@ -21,6 +22,16 @@ namespace AlteNex.Model
         public static bool TimeIsInMorning(DateTime time)
         {
             return time.Hour < 12;
+        }
+
+        /// <summary>
+        ///     The culture of the numbers in a file with this delimiter: the current one, unless its decimal separator is part of
+        ///     the delimiter and would split the numbers into columns
+        /// </summary>
+        public static CultureInfo NumberCulture(string delimiter)
+        {
+            bool splits = !string.IsNullOrEmpty(delimiter) && delimiter.Contains(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+            return splits ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture;
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Chooses what to export and where. The wait cursor is shown while the export runs; a completed
- * export closes the window, a start date after the end date is warned about.
+ * export closes the window, a start date after the end date and a file that cannot be written are warned about.
  */
 using System;
 using System.Windows;
@@ -34,6 +34,11 @@ namespace AlteNex.View
                     MessageBox.Show("The export is finished.",
                                     Properties.Settings.Default.AppName, MessageBoxButton.OK, MessageBoxImage.Information);
                     Close();
+                    break;
+                case MessageAction.AllWindowsLongRunningOperationEnd:
+                    Mouse.OverrideCursor = null;
+                    MessageBox.Show("The file could not be written:" + Environment.NewLine + e.Ex.Message,
+                                    Properties.Settings.Default.AppName, MessageBoxButton.OK, MessageBoxImage.Error);
                     break;
                 case MessageAction.ExportDateError:
                     Mouse.OverrideCursor = null;

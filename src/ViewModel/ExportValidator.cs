@@ -126,6 +126,7 @@ namespace AlteNex.ViewModel
 				delimiter = '\t'.ToString();
 			else
 				delimiter = CustomDelimiter;
+			CultureInfo numbers = Helpers.NumberCulture(delimiter);
 
 			using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 			{
@@ -161,7 +162,7 @@ namespace AlteNex.ViewModel
 			{
 				destinationText += dbe.Timestamp.ToString(Properties.Settings.Default.ExportTimeFormat, CultureInfo.InvariantCulture);
 				destinationText += delimiter;
-				destinationText += dbe.Value.ToString();
+				destinationText += dbe.Value.ToString(numbers);
 				destinationText += delimiter;
 				destinationText += dbe.Units;
 				destinationText += delimiter;
@@ -171,7 +172,7 @@ namespace AlteNex.ViewModel
 				destinationText += delimiter;
 
 				if (IncludeAverage)
-					destinationText += dbe.Average.ToString();
+					destinationText += dbe.Average?.ToString(numbers);
 				destinationText += delimiter;
 
 				if (IncludeAverage)
@@ -179,7 +180,7 @@ namespace AlteNex.ViewModel
 				destinationText += delimiter;
 
 				if (IncludeSD)
-					destinationText += dbe.StandardDeviation.ToString();
+					destinationText += dbe.StandardDeviation?.ToString(numbers);
 				destinationText += delimiter;
 
 				if (IncludeSD)
@@ -193,7 +194,15 @@ namespace AlteNex.ViewModel
 				destinationText += Environment.NewLine;
 			}
 
-			File.WriteAllText(FileName, destinationText);
+			try
+			{
+				File.WriteAllText(FileName, destinationText);
+			}
+			catch (Exception ex)
+			{
+				OnVMNotification(new EventArgs.MessageEventArgs { Action = EventArgs.MessageAction.AllWindowsLongRunningOperationEnd, Ex = ex });
+				return;
+			}
 
 			OnVMNotification(EventArgs.MessageAction.ExportComplete);
 		}

@@ -83,6 +83,12 @@ namespace AlteNex.ViewModel
 		{
 			CurrentLineNumber++;
 			String Result = file.ReadLine();
+			// a blank line is passed over: only the end of the file ends the import
+			while (Result != null && Result.Length == 0)
+			{
+				CurrentLineNumber++;
+				Result = file.ReadLine();
+			}
 			return Result;
 		}
 
@@ -115,7 +121,7 @@ namespace AlteNex.ViewModel
 
 			// Check value is present and valid
 			double value;
-			if ((valueColumn < rowEntries.Length) && (double.TryParse(rowEntries[valueColumn], out value)))
+			if ((valueColumn < rowEntries.Length) && (double.TryParse(rowEntries[valueColumn], NumberStyles.Float | NumberStyles.AllowThousands, Helpers.NumberCulture(separator[0]), out value)))
 				CurrentValue = value.ToString(CultureInfo.InvariantCulture);
 			else
 				throw new ArgumentOutOfRangeException("Value column");
@@ -254,6 +260,9 @@ namespace AlteNex.ViewModel
 		/// <param name="e"></param>
 		private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			// a confirmed abort ends the save all
+			if (e.Cancelled)
+				return;
 			if (!PossibleDuplicate)
 			{
 				SaveReading();
@@ -282,6 +291,7 @@ namespace AlteNex.ViewModel
 		private void Worker_DoWork(object sender, DoWorkEventArgs e)
 		{
 			Thread.Sleep(200);
+			e.Cancel = Worker.CancellationPending;
 		}
 
 		private void OnAbortCommand()
@@ -341,7 +351,7 @@ namespace AlteNex.ViewModel
 			{
 				ExistingEntries = idd.ReadDatabaseEntries();
 			}
-			Worker = new BackgroundWorker();
+			Worker = new BackgroundWorker { WorkerSupportsCancellation = true };
 			Worker.DoWork += Worker_DoWork;
 			Worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
 		}
@@ -453,6 +463,8 @@ namespace AlteNex.ViewModel
 			// disposed - hence the null check
 			if (null != Worker)
 				Worker.Dispose();
+			if (disposing && null != _ImportFile)
+				_ImportFile.Dispose();
 		}
 		#endregion
 	}

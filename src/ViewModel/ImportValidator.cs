@@ -236,6 +236,13 @@ namespace AlteNex.ViewModel
 				if (1 > _valueColumnInt || Properties.Settings.Default.MaximumImportInput < _valueColumnInt)
 					return false;
 
+				// units and monitor columns, where given, must be greater than zero
+				if (!string.IsNullOrEmpty(_unitColumnString) && (1 > _unitColumnInt || Properties.Settings.Default.MaximumImportInput < _unitColumnInt))
+					return false;
+
+				if (!string.IsNullOrEmpty(_monitorColumnString) && (1 > _monitorColumnInt || Properties.Settings.Default.MaximumImportInput < _monitorColumnInt))
+					return false;
+
 				// datetime and value columns must contain different values
 				if (_dateTimeColumnInt == _valueColumnInt)
 					return false;

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using AlteNex.ViewModel;
 using AlteNex.ViewModel.EventArgs;
 using Xunit;
@@ -55,7 +57,33 @@ namespace Prinevia.Tests
         }
 
         [Fact]
-        public void StartAfterEndIsRefused()
+        public void CommaExportOnACommaDecimalSystemKeepsItsColumnsAndImportsBack()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Add(Day, 95.5, statistics: true);
+                new ExportValidator { FileName = FileName, IncludeHeader = false }.ExportCommand.Execute(null);
+
+                string[] columns = File.ReadAllLines(FileName)[0].Split(',');
+                Assert.Equal(10, columns.Length);
+                Assert.Equal("95.5", columns[1]);
+                Assert.Equal("95.5", columns[4]);
+
+                var import = new ImportEngine();
+                import.SetInitialData(new ImportDataPacket { FileName = FileName, FirstDataRow = 1, DateTimeColumn = 1, ValueColumn = 2, Separator = "," });
+                import.StartReadingFile();
+                Assert.Equal("95.5", import.CurrentValue);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void StartAfterEndAndAFileThatCannotBeWrittenAreReported()
         {
             var export = new ExportValidator { FileName = FileName, IncludePartialData = true };
             var messages = Messages(export);
@@ -65,6 +93,13 @@ namespace Prinevia.Tests
 
             Assert.Equal(MessageAction.ExportDateError, messages.Last().Action);
             Assert.False(File.Exists(FileName));
+
+            export.FileName = Path.Combine(Folder, "missing", "export.txt");
+            export.IncludePartialData = false;
+            export.ExportCommand.Execute(null);
+
+            Assert.Equal(MessageAction.AllWindowsLongRunningOperationEnd, messages.Last().Action);
+            Assert.IsType<DirectoryNotFoundException>(messages.Last().Ex);
         }
     }
 

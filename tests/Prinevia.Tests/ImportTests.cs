@@ -68,26 +68,45 @@ namespace Prinevia.Tests
             Assert.Equal(new[] { "Desk", string.Empty, "Pocket" }, readings.Select(r => r.Monitor));
         }
 
-        [Fact]
-        public void SaveAllSavesTheRestOfTheFile()
+        /// <summary>
+        /// A started engine over three readings; finished is set when it reaches the end of the file
+        /// </summary>
+        private ImportEngine StartedEngine(ManualResetEventSlim finished)
         {
             ImportEngine engine = Engine(Settings(WriteFile(
                 "Time,Value,Units,Monitor",
                 "2026-01-01 08:00,90,mg/dL,Pocket",
                 "2026-01-02 08:00,110,mg/dL,Pocket",
                 "2026-01-03 08:00,120,mg/dL,Pocket")));
-            var finished = new ManualResetEventSlim();
             engine.VMMessage += (sender, e) =>
             {
                 if (e.Action == MessageAction.ImportEngineEndOfFileReached)
                     finished.Set();
             };
-
             engine.StartReadingFile();
-            engine.SaveAllCommand.Execute(null);
+            return engine;
+        }
+
+        [Fact]
+        public void SaveAllSavesTheRestOfTheFile()
+        {
+            var finished = new ManualResetEventSlim();
+            StartedEngine(finished).SaveAllCommand.Execute(null);
 
             Assert.True(finished.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal(3, AllReadings().Count);
+        }
+
+        [Fact]
+        public void AbortDuringSaveAllStopsTheImport()
+        {
+            var finished = new ManualResetEventSlim();
+            ImportEngine engine = StartedEngine(finished);
+            engine.SaveAllCommand.Execute(null);
+            engine.ProcessAbortConfirmation(true);
+
+            Assert.False(finished.Wait(TimeSpan.FromSeconds(2)));
+            Assert.Empty(AllReadings());
         }
 
         [Fact]
@@ -146,9 +165,11 @@ namespace Prinevia.Tests
         public void TypingTheCustomDelimiterEnablesImport()
         {
             ImportValidator settings = Settings(WriteFile("2026-01-01 08:00;90"));
-            settings.SelectedDelimeter = settings.PossibleDelimiters[2];
             var changed = new List<string>();
             settings.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            settings.SelectedDelimeter = settings.PossibleDelimiters[2];
+            Assert.Equal(new[] { nameof(ImportValidator.UseCustomDelimiter), nameof(ImportValidator.FieldsAreValid) }, changed);
+            changed.Clear();
 
             settings.CustomDelimiter = ";";
 

@@ -19,7 +19,7 @@ namespace AlteNex.View.Converters
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			return DateTime.Parse((string)value, CultureInfo.InvariantCulture);
+			return DateTime.Parse((string)value, CultureInfo.CurrentCulture);
 		}
 
 		public string Convert(DateTime value)

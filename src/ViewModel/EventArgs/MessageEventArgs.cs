@@ -13,7 +13,7 @@ namespace AlteNex.ViewModel.EventArgs
         public MessageAction Action { get; set; }
 
         /// <summary>
-        ///     The exception of a malformed import line
+        ///     The exception of a malformed import line, or of an export file that could not be written
         /// </summary>
         public Exception Ex { get; set; }
 
