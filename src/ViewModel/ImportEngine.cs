@@ -81,14 +81,13 @@ namespace AlteNex.ViewModel
 		#region Private Methods
 		string ReadNextLine(StreamReader file)
 		{
-			CurrentLineNumber++;
-			String Result = file.ReadLine();
+			String Result;
 			// a blank line is passed over: only the end of the file ends the import
-			while (Result != null && Result.Length == 0)
+			do
 			{
 				CurrentLineNumber++;
 				Result = file.ReadLine();
-			}
+			} while (Result != null && Result.Length == 0);
 			return Result;
 		}
 
