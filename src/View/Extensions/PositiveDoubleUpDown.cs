@@ -7,14 +7,13 @@ namespace AlteNex.View.Extensions
 {
     /// <summary> Derives from DoubleUpDown and implements remembering that last numeric value. 
     /// </summary>
-    public class PositiveDoubleUpDown2 : DoubleUpDown
+    public class PositiveDoubleUpDown : DoubleUpDown
     {
         /// <summary> Confirms that the user has entered a positive numeric value. 
         /// </summary>
         private static bool IsValid(string entry)
         {
-			double d = -10.0;
-			return (double.TryParse(entry, out d) && d > 0.0);
+			return double.TryParse(entry, out double d) && d > 0.0;
 		}
 
         /// <summary>
@@ -30,7 +29,7 @@ namespace AlteNex.View.Extensions
         /// <summary>
         /// Instantiates the control.
         /// </summary>
-        public PositiveDoubleUpDown2()
+        public PositiveDoubleUpDown()
         {
             PreviewTextInput += new TextCompositionEventHandler(PositiveDoubleUpDownEx_PreviewTextInput);
         }

@@ -7,20 +7,19 @@ namespace AlteNex.View.Extensions
 {
 	/// <summary> Derives from IntegerUpDown and implements remembering that last numeric value. 
 	/// </summary>
-	public class PositiveIntegerUpDown2 : IntegerUpDown
+	public class PositiveIntegerUpDown : IntegerUpDown
 	{
 		/// <summary> Confirms that the user has entered a positive integer value. 
 		/// </summary>
 		private static bool IsValid(string entry)
 		{
-			int d = -10;
-			return (int.TryParse(entry, out d) && d > 0);
+			return int.TryParse(entry, out int d) && d > 0;
 		}
 
 		/// <summary>
 		/// Confirms that the user has entered only numeric values.
 		/// </summary>
-		private static readonly Regex DoubleOnly = new Regex(@"[0-9]+");
+		private static readonly Regex DigitsOnly = new Regex(@"[0-9]+");
 
 		/// <summary>
 		/// Represents the last value before gaining focus.
@@ -30,7 +29,7 @@ namespace AlteNex.View.Extensions
 		/// <summary>
 		/// Instantiates the control.
 		/// </summary>
-		public PositiveIntegerUpDown2()
+		public PositiveIntegerUpDown()
 		{
 			PreviewTextInput += new TextCompositionEventHandler(PositiveIntegerUpDownEx_PreviewTextInput);
 		}
@@ -71,7 +70,7 @@ namespace AlteNex.View.Extensions
 		/// </summary>
 		private void PositiveIntegerUpDownEx_PreviewTextInput(object sender, TextCompositionEventArgs e)
 		{
-			e.Handled = !DoubleOnly.IsMatch(e.Text);
+			e.Handled = !DigitsOnly.IsMatch(e.Text);
 		}
 	}
 }
