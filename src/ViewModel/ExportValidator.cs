@@ -10,7 +10,7 @@ namespace AlteNex.ViewModel
 {
 	public class ExportValidator : ViewModelBase
 	{
-		private string _fileName { get; set; }
+		private string _fileName;
 		private bool _includePartialData;
 		
 		public bool IncludeMonitor { get; set; }

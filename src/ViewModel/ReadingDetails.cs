@@ -57,13 +57,13 @@ namespace AlteNex.ViewModel
 
 		public double MaximumReadingValue { get; private set; }
 
-		private AnalogueTime _readingTime { get; set; }
+		private AnalogueTime _readingTime;
 
 		public bool OnCanDelete
 		{
 			get
 			{
-				return _readingId.HasValue && _readingId.HasValue;
+				return _readingId.HasValue;
 			}
 		}
 
