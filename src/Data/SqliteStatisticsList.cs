@@ -48,11 +48,11 @@ namespace AlteNex.Data
                     work += Math.Pow(reading - (double)average, 2.0);
                 }
 
-                double init = work / this.Count;  // average value of reference minus individual point squared
+                double variance = work / this.Count;  // average value of reference minus individual point squared
 
                 // variance is then standard error squared
 
-                standardDeviation = Math.Sqrt(init);
+                standardDeviation = Math.Sqrt(variance);
             }
 
         }

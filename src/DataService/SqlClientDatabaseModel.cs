@@ -383,11 +383,10 @@ namespace AlteNex.DataService
         {
             using (var context = new PrineviaEntities())
             {
-                ReadMonitors_Result getter = context.ReadMonitors(name).FirstOrDefault();
-                if (getter != null)
+                ReadMonitors_Result monitor = context.ReadMonitors(name).FirstOrDefault();
+                if (monitor != null)
                 {
-                    int i = getter.Id;
-                    return i.ToString(CultureInfo.InvariantCulture);
+                    return monitor.Id.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {

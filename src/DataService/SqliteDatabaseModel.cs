@@ -96,7 +96,7 @@ namespace AlteNex.DataService
             // see it the database already has a good monitor entry
             int? monitorId = ValidateProposeValue(ReadMonitorId(monitor));
 
-            // reject entries with empty or invalid Unitspeed
+            // reject entries with empty or invalid units
             if (!unitId.HasValue || !conversionFactor.HasValue || conversionFactor.Value <= 0)
             {
                 returnValue = false;
@@ -377,9 +377,9 @@ namespace AlteNex.DataService
                             throw new ArgumentException("Could not extract Value_mgdl field");
                         }
 
-                        if (int.TryParse(readResults["NoSourceEntries"].ToString(), out int NoreadingValues))
+                        if (int.TryParse(readResults["NoSourceEntries"].ToString(), out int noSourceEntries))
                         {
-                            newEntry.NoReadingsForAverage = NoreadingValues;
+                            newEntry.NoReadingsForAverage = noSourceEntries;
                         }
                         else
                         {
@@ -437,7 +437,7 @@ namespace AlteNex.DataService
         /// <param name="maximumTime">latest date to include in search </param>
         public DatabaseEntryCollection ReadDatabaseEntries(DateTime minimumTime, DateTime maximumTime)
         {
-            string databaseConnect =
+            string entriesQuery =
                 "SELECT Reading.Id"
                 + ", datetime(Reading.Time, 'unixepoch', 'localtime') as 'Time'"
                 + ", Reading.Value_mgdl as 'Value_mgdl'"
@@ -456,7 +456,7 @@ namespace AlteNex.DataService
                 + " ORDER BY Time ASC";
 
             DatabaseEntryCollection entries = new DatabaseEntryCollection();
-            using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(databaseConnect))
+            using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(entriesQuery))
             {
                 comm.Parameters.AddWithValue("@MinimumTime", DateToString(minimumTime));
                 comm.Parameters.AddWithValue("@MaximumTime", DateToString(maximumTime));
@@ -495,9 +495,9 @@ namespace AlteNex.DataService
                             throw new ArgumentException("Could not extract Value_mgdl field");
                         }
 
-                        if (int.TryParse(readResults["NoSourceEntries"].ToString(), out int NoreadingValues))
+                        if (int.TryParse(readResults["NoSourceEntries"].ToString(), out int noSourceEntries))
                         {
-                            newEntry.NoReadingsForAverage = NoreadingValues;
+                            newEntry.NoReadingsForAverage = noSourceEntries;
                         }
                         else
                         {
@@ -564,7 +564,7 @@ namespace AlteNex.DataService
         /// <returns>the number of readings in the Database</returns>
         public int ReadReadingCount()
         {
-            int readResults = -1;
+            int readingCount = -1;
 
             using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(@"Select COUNT(*) AS 'Count' FROM Reading"))
             {
@@ -572,11 +572,11 @@ namespace AlteNex.DataService
 
                 if (readings != null)
                 {
-                    readResults = int.Parse(readings.ToString(), CultureInfo.InvariantCulture);
+                    readingCount = int.Parse(readings.ToString(), CultureInfo.InvariantCulture);
                 }
             }
 
-            return readResults;
+            return readingCount;
         }
 
         /// <summary>
@@ -644,9 +644,9 @@ namespace AlteNex.DataService
                             parameters.Reading.Value = readingValue;
                         }
 
-                        if (int.TryParse(readResults["NoSourceEntries"].ToString(), out int NoreadingValues))
+                        if (int.TryParse(readResults["NoSourceEntries"].ToString(), out int noSourceEntries))
                         {
-                            parameters.Reading.NoReadingsForAverage = NoreadingValues;
+                            parameters.Reading.NoReadingsForAverage = noSourceEntries;
                         }
                         else
                         {
@@ -683,13 +683,13 @@ namespace AlteNex.DataService
         /// </summary>
         public DatabaseEntryCollection ReadReadingsMissingStatistics()
         {
-            string databaseConnect;
+            string entriesQuery;
 
             DatabaseEntryCollection resultList = new DatabaseEntryCollection();
 
             try
             {
-                databaseConnect =
+                entriesQuery =
                     "SELECT Reading.Id"
                     + ", datetime(Reading.Time, 'unixepoch', 'localtime') as 'Time'"
                     + ", Reading.Value_mgdl / Unit.ConversionFactor as 'Value'"
@@ -701,7 +701,7 @@ namespace AlteNex.DataService
                     + " WHERE Reading.Id NOT IN (SELECT RelatedReadingId FROM Average)"
                     + " ORDER BY Reading.Time DESC";
 
-                using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(databaseConnect))
+                using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand(entriesQuery))
                 {
 
                     using SQLiteDataReader readResults = comm.ExecuteReader();
@@ -1002,9 +1002,9 @@ namespace AlteNex.DataService
                     if (readResults != null)
                     {
                         readResults.Read();
-                        if (double.TryParse(readResults["ConversionFactor"].ToString(), out double replacedValue))
+                        if (double.TryParse(readResults["ConversionFactor"].ToString(), out double conversionFactor))
                         {
-                            unitConversionFactor = replacedValue;
+                            unitConversionFactor = conversionFactor;
                         }
                         else
                         {
@@ -1062,7 +1062,7 @@ namespace AlteNex.DataService
         /// </summary>
         private static List<string> ReadAllUnits()
         {
-            List<string> monitors = new List<string>();
+            List<string> units = new List<string>();
             using (SQLiteCommand comm = PrineviaSQLiteConnectionManager.CreateCommand("Select Name FROM Unit ORDER BY Name"))
             {
 
@@ -1072,12 +1072,12 @@ namespace AlteNex.DataService
                 {
                     while (readResults.Read())
                     {
-                        monitors.Add(readResults["Name"].ToString());
+                        units.Add(readResults["Name"].ToString());
                     }
                 }
             }
 
-            return monitors;
+            return units;
         }
 
         #endregion Support functions
