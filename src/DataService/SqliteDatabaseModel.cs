@@ -26,7 +26,7 @@ namespace AlteNex.DataService
         /// <returns>string for DataBase</returns>
         private static string DateToString(DateTime dt)
         {
-            return dt.ToUniversalTime().ToString(AlteNex.Properties.Settings.Default.SQLiteDateFormat, System.Globalization.CultureInfo.InvariantCulture);
+            return dt.ToUniversalTime().ToString(Properties.Settings.Default.SQLiteDateFormat, CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Converts Database String Dates of format 'yyyy-MM-dd HH:mm:ss' to DateTime Objects.

@@ -123,7 +123,7 @@ namespace AlteNex.ViewModel
 			if (string.Compare(SelectedDelimiter, Properties.Settings.Default.CommaDelimiter, StringComparison.InvariantCulture) == 0)
 				delimiter = ",";
 			else if (string.Compare(SelectedDelimiter, Properties.Settings.Default.TabDelimiter, StringComparison.InvariantCulture) == 0)
-				delimiter = '\t'.ToString();
+				delimiter = "\t";
 			else
 				delimiter = CustomDelimiter;
 			CultureInfo numbers = Helpers.NumberCulture(delimiter);

@@ -193,8 +193,7 @@ namespace AlteNex.ViewModel
 		/// </summary>
 		private void SaveReading()
 		{
-			int? no_of_days_average;
-			no_of_days_average = null;
+			int? no_of_days_average = null;
 
 			// CalculateStatistics
 			// is one of the properties of this ViewModel element just an option selectable from the UI
@@ -205,7 +204,7 @@ namespace AlteNex.ViewModel
 			}
 
 			// Create a new database entity
-			using (IPrineviaDatabase idd = PrineviaDatabaseFactory.CreateDatabaseModel())
+			using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 			{
 				String monitorToUse = CurrentMonitor;
 				if (0 == String.Compare(monitorToUse, Settings.Default.DefaultMonitor, StringComparison.InvariantCulture))
@@ -213,7 +212,7 @@ namespace AlteNex.ViewModel
 
 				DateTime newDateTime = DateTime.Parse(CurrentDateTime, CultureInfo.InvariantCulture);
 				double newValue = double.Parse(CurrentValue, CultureInfo.InvariantCulture);
-				idd.CreateDatabaseEntry(newDateTime, newValue, CurrentUnits, monitorToUse, no_of_days_average);
+				database.CreateDatabaseEntry(newDateTime, newValue, CurrentUnits, monitorToUse, no_of_days_average);
 			}
 		}
 
@@ -232,8 +231,7 @@ namespace AlteNex.ViewModel
 				}
 				catch (Exception ex)
 				{
-					MessageEventArgs a = new MessageEventArgs() { Action = MessageAction.ImportEngineMalformedFile, Ex = ex };
-					OnVMNotification(a);
+					OnVMNotification(new MessageEventArgs { Action = MessageAction.ImportEngineMalformedFile, Ex = ex });
 				}
 			}
 			else
@@ -277,8 +275,7 @@ namespace AlteNex.ViewModel
 				}
 				catch (Exception ex)
 				{
-					MessageEventArgs a = new MessageEventArgs() { Action = MessageAction.ImportEngineMalformedFile, Ex = ex };
-					OnVMNotification(a);
+					OnVMNotification(new MessageEventArgs { Action = MessageAction.ImportEngineMalformedFile, Ex = ex });
 				}
 			}
 			else
@@ -346,9 +343,9 @@ namespace AlteNex.ViewModel
 			SaveAllCommand = new RelayCommand(this.OnSaveAllCommand);
 			AbortCommand = new RelayCommand(this.OnAbortCommand);
 
-			using (IPrineviaDatabase idd = AlteNex.Model.PrineviaDatabaseFactory.CreateDatabaseModel())
+			using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 			{
-				ExistingEntries = idd.ReadDatabaseEntries();
+				ExistingEntries = database.ReadDatabaseEntries();
 			}
 			Worker = new BackgroundWorker { WorkerSupportsCancellation = true };
 			Worker.DoWork += Worker_DoWork;
@@ -423,8 +420,7 @@ namespace AlteNex.ViewModel
 				}
 				catch (Exception ex)
 				{
-					MessageEventArgs a = new MessageEventArgs() { Action = MessageAction.ImportEngineMalformedFile, Ex = ex };
-					OnVMNotification(a);
+					OnVMNotification(new MessageEventArgs { Action = MessageAction.ImportEngineMalformedFile, Ex = ex });
 				}
 			}
 			else

@@ -285,7 +285,7 @@ namespace AlteNex.ViewModel
 				if (Properties.Settings.Default.CommaDelimiter == _selectedDelimeter)
 					returnMe.Separator = ",";
 				else if (Properties.Settings.Default.TabDelimiter == _selectedDelimeter)
-					returnMe.Separator = '\t'.ToString();
+					returnMe.Separator = "\t";
 				else if (Properties.Settings.Default.CustomDelimiter == _selectedDelimeter)
 					returnMe.Separator = CustomDelimiter;
 				else

@@ -118,9 +118,9 @@ namespace AlteNex.ViewModel
 			if (OnCanDelete)
 			{
 				// Delete the database entity
-				using (IPrineviaDatabase idd = AlteNex.Model.PrineviaDatabaseFactory.CreateDatabaseModel())
+				using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 				{
-					bool result = idd.DeleteDatabaseEntry(_readingId.Value.ToString(CultureInfo.InvariantCulture));
+					bool result = database.DeleteDatabaseEntry(_readingId.Value.ToString(CultureInfo.InvariantCulture));
 					if (result)
 					{
 						OnVMNotification(MessageAction.DetailsWindowDeleteSuccess);
@@ -223,8 +223,7 @@ namespace AlteNex.ViewModel
 		private void OnSave()
 		{
 			// Get the current average creation settings - and if we have decided to create one, lock the existing setting in
-			int? no_of_days_average;
-			no_of_days_average = null;
+			int? no_of_days_average = null;
 
 			// CalculateStatistics
 			// is one of the properties of this ViewModel element just an option selectable from the UI
@@ -243,15 +242,15 @@ namespace AlteNex.ViewModel
 
             // Now do the insert or update
             bool writeResult;
-			using (IPrineviaDatabase idd = AlteNex.Model.PrineviaDatabaseFactory.CreateDatabaseModel())
+			using (IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 			{
 				if (_readingId == null)
 				{
-					writeResult = idd.CreateDatabaseEntry(newDateTime, _readingValue, SelectedUnits, SelectedMonitor, no_of_days_average);
+					writeResult = database.CreateDatabaseEntry(newDateTime, _readingValue, SelectedUnits, SelectedMonitor, no_of_days_average);
 				}
 				else
 				{
-					writeResult = idd.UpdateDatabaseEntry(ReadingId, newDateTime, _readingValue, SelectedUnits, SelectedMonitor, no_of_days_average);
+					writeResult = database.UpdateDatabaseEntry(ReadingId, newDateTime, _readingValue, SelectedUnits, SelectedMonitor, no_of_days_average);
 				}
 			}
 			if (writeResult)
@@ -286,9 +285,9 @@ namespace AlteNex.ViewModel
 				_readingId = tempRecordid;
 				_calculateStatistics = _readingAverage.HasValue;
 			}
-			using(IPrineviaDatabase idd = PrineviaDatabaseFactory.CreateDatabaseModel())
+			using(IPrineviaDatabase database = PrineviaDatabaseFactory.CreateDatabaseModel())
 			{
-                    ReadingDetailsParameters reading_details = idd.ReadReadingDetails(proposedReadingId);
+                    ReadingDetailsParameters reading_details = database.ReadReadingDetails(proposedReadingId);
                     if (null != reading_details && null != reading_details.CurrentMonitors)
                     {
                         List<String> tempList = new List<String>();

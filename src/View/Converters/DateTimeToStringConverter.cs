@@ -24,7 +24,7 @@ namespace AlteNex.View.Converters
 
 		public string Convert(DateTime value)
 		{
-			return this.Convert(value, typeof(DateTime), null, System.Globalization.CultureInfo.InvariantCulture).ToString();
+			return this.Convert(value, typeof(DateTime), null, CultureInfo.InvariantCulture).ToString();
 		}
 	}
 }
