@@ -14,7 +14,7 @@ namespace AlteNex.DataService
         {
             var entries = new DatabaseEntryCollection();
             entries.AddRange(
-                this.ReadDatabaseEntries(minimumTime, (int?)null)
+                this.ReadDatabaseEntries(minimumTime, null)
                     .Where(entry => entry.Timestamp >= minimumTime && entry.Timestamp <= maximumTime)
                     .OrderBy(entry => entry.Timestamp));
             return entries;

@@ -333,7 +333,6 @@ namespace AlteNex.DataService
                             }
 
                             details.Reading.Average = reading.Average;
-                            details.Reading.NoReadingsForAverage = 0;
                             details.Reading.NoReadingsForAverage = reading.NoSourceEntries ?? 0;
                             details.Reading.StandardDeviation = reading.StandardDeviation;
                         }

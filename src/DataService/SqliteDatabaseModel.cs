@@ -305,7 +305,7 @@ namespace AlteNex.DataService
         /// <summary>
         /// Read Prinevia Database, restricting the number of values returned
         /// </summary>
-        /// <param name="firstEntryTime">optional parameter to specify the first entry read.  When not supplied, 1970-01-01 00:01:00 is used</param>
+        /// <param name="firstEntryTime">optional parameter to specify the first entry read.  When not supplied, the minimum entry time is used</param>
         /// <param name="entryCount">the number of entries we wish to read</param>
         /// <returns>Prinevia Database Entries ordered by the Time (descending)</returns>
         public DatabaseEntryCollection ReadDatabaseEntries(DateTime? firstEntryTime, int? entryCount)
@@ -314,7 +314,7 @@ namespace AlteNex.DataService
             // create an arbitrary start date
             if (!firstEntryTime.HasValue)
             {
-                firstEntryTime = new DateTime(1970, 1, 1, 00, 01, 00); // this is to be very very sure that we get the first values encoded.
+                firstEntryTime = Properties.Settings.Default.MinimumEntryTime; // this is to be very very sure that we get the first values encoded.
             }
 
             DatabaseEntryCollection resultList = new DatabaseEntryCollection();
@@ -599,8 +599,7 @@ namespace AlteNex.DataService
             if (readingId.HasValue)
             {
 
-                string logSelectString;
-                logSelectString =
+                string logSelectString =
                     "SELECT"
                     + " datetime(Reading.Time, 'unixepoch', 'localtime') as 'Time'"
                     + ", Reading.Value_mgdl / Unit.ConversionFactor as 'Value'"
@@ -924,9 +923,7 @@ namespace AlteNex.DataService
 
             DateTime readingCreationTime = ReadCalculationSettings(readingId.Value, out double unitConversionFactor);
             DateTime startDate = readingCreationTime.AddDays(-1 * statsDays);
-            string entriesQuery;
-
-            entriesQuery =
+            string entriesQuery =
                 "SELECT Reading.Value_mgdl as 'Value'"
                 + " FROM Reading"
                 + " WHERE Reading.Time BETWEEN strftime('%s', @ReadingStartDate) AND strftime('%s', @ReadingEndDate)";
@@ -983,9 +980,7 @@ namespace AlteNex.DataService
         /// <exception cref="ArgumentException">Unit Conversion Factor is null or there is another error</exception>
         private static DateTime ReadCalculationSettings(int proposedReadingId, out double unitConversionFactor)
         {
-            string entriesQuery;
-
-            entriesQuery =
+            string entriesQuery =
                 "select datetime(Reading.Time, 'unixepoch', 'localtime') as 'Time'"
                 + ", Unit.ConversionFactor" +
                 " FROM Reading" +
