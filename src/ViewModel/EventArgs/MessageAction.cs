@@ -60,7 +60,7 @@ namespace AlteNex.ViewModel.EventArgs
         /// </summary>
         MainWindowShowDetails, 
 
-        // Windows with action on main only => no params, MessageBoc
+        // Windows with action on main only => no params, MessageBox
         /// <summary>
         ///     Arguments: none
         /// </summary>
